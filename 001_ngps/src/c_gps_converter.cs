@@ -32,13 +32,13 @@ namespace n_gps
         public c_gps_converter()
         {
             mTransform = new Matrix(3, 3);
-            mTransform = mTransform.Identity_Mult;
+            mTransform = (Matrix)mTransform.Identity_Mult;
 
             mBacktransform = new Matrix(3, 3);
-            mBacktransform = mBacktransform.Identity_Mult;
+            mBacktransform = (Matrix)mBacktransform.Identity_Mult;
 
             mMirror = new Matrix(3, 3);
-            mMirror = mMirror.Identity_Mult;
+            mMirror = (Matrix)mMirror.Identity_Mult;
         }
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace n_gps
             double scale, double angle, c_coordinate translation)
         {
             // The mirror is rebuilt from identity on each call so earlier flags do not accumulate.
-            mMirror = mMirror.Identity_Mult;
+            mMirror = (Matrix)mMirror.Identity_Mult;
             if (mirrorXaxis)
                 mMirror[1, 1] = -1;
             else
@@ -73,15 +73,15 @@ namespace n_gps
                 mMirror[0, 0] = 1;
 
             Matrix mScale = new Matrix(3, 3);
-            mScale = mScale.Identity_Mult;
+            mScale = (Matrix)mScale.Identity_Mult;
             mScale[0, 0] = scale;
             mScale[1, 1] = scale;
             Matrix mTranslation = new Matrix(3, 3);
-            mTranslation = mTranslation.Identity_Mult;
+            mTranslation = (Matrix)mTranslation.Identity_Mult;
             mTranslation[0, 2] = translation.X;
             mTranslation[1, 2] = translation.Y;
             Matrix mRotate = new Matrix(3, 3);
-            mRotate = mRotate.Identity_Mult;
+            mRotate = (Matrix)mRotate.Identity_Mult;
             mRotate[0, 0] = Math.Cos(angle);
             mRotate[0, 1] = -Math.Sin(angle);
             mRotate[1, 0] = Math.Sin(angle);
@@ -89,19 +89,19 @@ namespace n_gps
 
             // Forward order is translate · rotate · scale · mirror, so a point is mirrored first,
             // then scaled, rotated and finally shifted.
-            mTransform = mTransform.Identity_Mult;
+            mTransform = (Matrix)mTransform.Identity_Mult;
             mTransform *= mTranslation;
             mTransform *= mRotate;
             mTransform *= mScale;
             mTransform *= mMirror;
-            mScale = mScale.Identity_Mult;
+            mScale = (Matrix)mScale.Identity_Mult;
             // A scale of zero makes this infinite and the back transform unusable.
             mScale[0, 0] = 1 / scale;
             mScale[1, 1] = mScale[0, 0];
-            mTranslation = mTranslation.Identity_Mult;
+            mTranslation = (Matrix)mTranslation.Identity_Mult;
             mTranslation[0, 2] = -translation.X;
             mTranslation[1, 2] = -translation.Y;
-            mRotate = mRotate.Identity_Mult;
+            mRotate = (Matrix)mRotate.Identity_Mult;
             mRotate[0, 0] = Math.Cos(angle);
             // Rotation by the negative angle, the inverse of the forward rotation.
             mRotate[0, 1] = Math.Sin(angle);
@@ -110,7 +110,7 @@ namespace n_gps
 
             // Inverse steps applied in reverse: shift back, rotate back, unscale, then mirror
             // again, since a mirror is its own inverse.
-            mBacktransform = mBacktransform.Identity_Mult;
+            mBacktransform = (Matrix)mBacktransform.Identity_Mult;
             mBacktransform *= mMirror;
             mBacktransform *= mScale;
             mBacktransform *= mRotate;
