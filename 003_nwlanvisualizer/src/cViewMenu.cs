@@ -249,7 +249,7 @@ namespace n_wlan_visualizer
 				measuredPoints.Checked = true;
 				this.WLANParent.showMeasuredPoints=true;
 			}
-			this.WLANParent.panel1.Invalidate(new Rectangle(0,0,1,1));
+			this.WLANParent.drawingPanel.Invalidate(new Rectangle(0,0,1,1));
 		}
 
 		private void OnUnmeasuredPoints(object sender , System.EventArgs e)
@@ -265,7 +265,7 @@ namespace n_wlan_visualizer
 				unmeasuredPoints.Checked=true;
 				this.WLANParent.showUnmeasuredPoints=true;
 			}			
-			this.WLANParent.panel1.Invalidate(new Rectangle(0,0,1,1));
+			this.WLANParent.drawingPanel.Invalidate(new Rectangle(0,0,1,1));
 		}
 
 		private void OnStations(object sender , System.EventArgs e)

@@ -16,7 +16,7 @@ namespace n_wlan_visualizer
         int count = -1;
 
         /// <summary>
-        /// Each page is generated only if its template exists in templatesPath. A missing template
+        /// Each page is generated only if its template exists in sTemplatesPath. A missing template
         /// skips that page silently, with no message.
         /// </summary>
         public c_export(n_wvis_core.i_building myBuilding, string path, WLANVisualizer parent)
@@ -24,10 +24,10 @@ namespace n_wlan_visualizer
             this.exportBuilding = myBuilding;
             this.WLANParent = parent;
 
-            if (File.Exists(WLANParent.templatesPath + @"\index.html"))
+            if (File.Exists(WLANParent.sTemplatesPath + @"\index.html"))
                 this.createMainFile(path);
 
-            if (File.Exists(WLANParent.templatesPath + @"\floor.html"))
+            if (File.Exists(WLANParent.sTemplatesPath + @"\floor.html"))
                 this.createFloorFile(path);
 
         }
@@ -89,11 +89,11 @@ namespace n_wlan_visualizer
                                         // sTyp is left without its closing </p>.
                                         if (myInterpolator.PredictFunction == n_wvis_core.c_interpolator.ePredictTypes.Linear)
                                             sTyp += "Linear</p>";
-                                        if (myInterpolator.PredictFunction == n_wvis_core.c_interpolator.ePredictTypes.Exponential)
+                                        if (myInterpolator.PredictFunction == n_wvis_core.c_interpolator.ePredictTypes.Exp)
                                             sTyp += "Exponential</p>";
                                         if (myInterpolator.PredictFunction == n_wvis_core.c_interpolator.ePredictTypes.Constant)
                                             sTyp += "Constant</p>";
-                                        if (myInterpolator.PredictFunction == n_wvis_core.c_interpolator.ePredictTypes.Quadratic)
+                                        if (myInterpolator.PredictFunction == n_wvis_core.c_interpolator.ePredictTypes.Square)
                                             sTyp += "Square</p>";
                                         // Convert.ToString formats numbers with the current
                                         // culture, so the decimal separator in the report follows
@@ -273,11 +273,11 @@ namespace n_wlan_visualizer
                                             n_wvis_core.c_interpolator myInterpolator = (n_wvis_core.c_interpolator)WLANParent.building.Interpolator;
                                             if (myInterpolator.PredictFunction == n_wvis_core.c_interpolator.ePredictTypes.Linear)
                                                 sTyp += "Linear</p>";
-                                            if (myInterpolator.PredictFunction == n_wvis_core.c_interpolator.ePredictTypes.Exponential)
+                                            if (myInterpolator.PredictFunction == n_wvis_core.c_interpolator.ePredictTypes.Exp)
                                                 sTyp += "Exponential</p>";
                                             if (myInterpolator.PredictFunction == n_wvis_core.c_interpolator.ePredictTypes.Constant)
                                                 sTyp += "Constant</p>";
-                                            if (myInterpolator.PredictFunction == n_wvis_core.c_interpolator.ePredictTypes.Quadratic)
+                                            if (myInterpolator.PredictFunction == n_wvis_core.c_interpolator.ePredictTypes.Square)
                                                 sTyp += "Square</p>";
                                             sDistCoeff += Convert.ToString(myInterpolator.DistanceCoefficient) + "</p>";
                                             sRelDist += Convert.ToString(myInterpolator.RelevanceDistance) + "</p>";
@@ -451,7 +451,7 @@ namespace n_wlan_visualizer
                 cPaintHelp.Oh = WLANParent.floor.FloorViewer.Height;
                 cPaintHelp.Ow = WLANParent.floor.FloorViewer.Width;
                 cPaintHelp.DoPaint(Graphics.FromImage(bmp), bmp.Width, bmp.Height);
-                bmp.Save(path + "\\" + tmpFloor.Name + ".jpg", ImageFormat.Jpeg);
+                bmp.Save(Path.Combine(path, tmpFloor.Name + ".jpg"), ImageFormat.Jpeg);
             }
             // Restores the selection saved at the start. This line is not reached if rendering any
             // floor throws.
