@@ -143,7 +143,7 @@ namespace n_wlan_visualizer
 			this.paintModeButton = new System.Windows.Forms.ToolBarButton();
 			this.stationModeButton = new System.Windows.Forms.ToolBarButton();
 			this.panel1 = new System.Windows.Forms.Panel();
-			this.drawingPanel = new System.Windows.Forms.Panel();
+			this.drawingPanel = new cDrawingPanel();
 			this.myPropertyPanel = new System.Windows.Forms.Panel();
 			this.propertyGrid = new System.Windows.Forms.PropertyGrid();
 			this.statusPanel = new System.Windows.Forms.Panel();
@@ -536,6 +536,17 @@ namespace n_wlan_visualizer
 		#endregion
 
 		#region Drawing and mouse
+
+		/// <summary>
+		/// The paint callback covers the whole panel, so its background is not erased first.
+		/// </summary>
+		private class cDrawingPanel : System.Windows.Forms.Panel
+		{
+			public cDrawingPanel()
+			{
+				SetStyle(ControlStyles.Opaque | ControlStyles.AllPaintingInWmPaint, true);
+			}
+		}
 
 		private void drawingPanel_Paint(object sender, PaintEventArgs e)
 		{

@@ -66,7 +66,7 @@ namespace Crownwood.Magic.Menus
 	/// Menu bar showing its MenuCommands through a MenuStrip. Each drop-down is rebuilt from the
 	/// commands whenever it opens, and the form's KeyDown runs commands by their shortcuts.
 	/// </summary>
-	public class MenuControl : Control
+	public class MenuControl : Control, IMessageFilter
 	{
 		private MenuCommands cCommands = new MenuCommands();
 		private MenuStrip cStrip;
@@ -179,11 +179,48 @@ namespace Crownwood.Magic.Menus
 		{
 			Form cForm = FindForm();
 			if (cForm == cKeyForm) return;
-			if (cKeyForm != null) cKeyForm.KeyDown -= new KeyEventHandler(OnFormKeyDown);
+			if (cKeyForm != null)
+			{
+				cKeyForm.KeyDown -= new KeyEventHandler(OnFormKeyDown);
+				Application.RemoveMessageFilter(this);
+			}
 			cKeyForm = cForm;
 			if (cForm == null) return;
 			cForm.KeyPreview = true;
 			cForm.KeyDown += new KeyEventHandler(OnFormKeyDown);
+			Application.AddMessageFilter(this);
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing) Application.RemoveMessageFilter(this);
+			base.Dispose(disposing);
+		}
+
+		/// <summary>
+		/// Mono without a window manager gives the keyboard focus to no window when the focused
+		/// control of a closed dialog is destroyed; its keys then come with no window and reach no
+		/// control. Such a key gives the focus back to the form and runs its command.
+		/// </summary>
+		bool IMessageFilter.PreFilterMessage(ref Message m)
+		{
+			if ((m.Msg != 0x100 && m.Msg != 0x104) || m.HWnd != IntPtr.Zero || !TakesLostKeys()) return false;
+			(cKeyForm.ActiveControl ?? cKeyForm).Focus();
+			MenuCommand cCommand = Find(cCommands, (Shortcut)(int)((Keys)(int)m.WParam | ModifierKeys));
+			if (cCommand == null) return false;
+			cCommand.PerformClick();
+			return true;
+		}
+
+		private bool TakesLostKeys()
+		{
+			if (cKeyForm == null || !cKeyForm.Visible || !cKeyForm.Enabled) return false;
+			if (Form.ActiveForm != null && Form.ActiveForm != cKeyForm) return false;
+			foreach (Form cForm in Application.OpenForms)
+			{
+				if (cForm != cKeyForm && cForm.Modal) return false;
+			}
+			return true;
 		}
 
 		/// <summary>
