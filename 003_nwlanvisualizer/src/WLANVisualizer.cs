@@ -328,9 +328,9 @@ namespace n_wlan_visualizer
 		public void saveBuildingAs(string sPath)
 		{
 			if (!sPath.EndsWith(".wlan")) { sPath = sPath + ".wlan"; }
-			string sOldDirectory = Path.GetDirectoryName(buildingFilePath);
 			string sNewDirectory = Path.GetDirectoryName(Path.GetFullPath(sPath));
-			if (buildingFilePath != "" && Path.GetFullPath(sOldDirectory) != sNewDirectory)
+			string sOldDirectory = buildingFilePath != "" ? Path.GetDirectoryName(Path.GetFullPath(buildingFilePath)) : sNewDirectory;
+			if (sOldDirectory != sNewDirectory)
 			{
 				foreach (c_floor cFloor in building)
 				{
@@ -361,7 +361,6 @@ namespace n_wlan_visualizer
 			{
 				cExport.copyFiles(new DirectoryInfo(sTemplatesPath + "\\style"), sPath + "\\style");
 			}
-			cDrawnFloor = null;
 			drawFloor(cCurrent);
 		}
 
