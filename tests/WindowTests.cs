@@ -205,6 +205,34 @@ namespace tests
 		}
 
 		[Fact]
+		public void ChangeGroundplanShowsTheNewPlanAtOnce()
+		{
+			using (Bitmap b = new Bitmap(150, 90)) { b.Save(Path.Combine(sDir, "plan2.png"), ImageFormat.Png); }
+			menu("&Building", "Change Groundplan...").PerformClick();
+			Form cDialog = null;
+			foreach (Form f in Application.OpenForms) { if (f is cChangeGroundplan) cDialog = f; }
+			cDialog.GetType().GetField("sDir", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(cDialog, Path.Combine(sDir, "plan2.png"));
+			call(cDialog, "okButton_Click", cDialog, EventArgs.Empty);
+			Assert.Equal(new Size(150, 90), w.drawingPanel.Size);
+		}
+
+		[Fact]
+		public void ShowHelpHandsTheHelpPageToTheBrowser()
+		{
+			string sOut = Path.Combine(sDir, "browser.txt");
+			string sScript = Path.Combine(sDir, "browser.sh");
+			File.WriteAllText(sScript, "#!/bin/sh\necho \"$1\" > " + sOut + ".part && mv " + sOut + ".part " + sOut + "\n");
+			System.Diagnostics.Process.Start("chmod", "+x " + sScript).WaitForExit();
+			Environment.SetEnvironmentVariable("BROWSER", sScript);
+			w.sLocalPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
+			w.Show();
+			menu("&Help", "Show Help...").PerformClick();
+			for (int i = 0; i < 100 && !File.Exists(sOut); i++) { System.Threading.Thread.Sleep(100); }
+			Assert.Equal(Path.Combine(w.sLocalPath, "Help/html/index.html"), File.ReadAllText(sOut).Trim());
+			Assert.True(w.Visible);
+		}
+
+		[Fact]
 		public void SearchFindsAPointByItsNote()
 		{
 			cSearch cDialog = new cSearch(w);

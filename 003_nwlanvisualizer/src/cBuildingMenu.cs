@@ -147,6 +147,7 @@ namespace n_wlan_visualizer
 		private void OnChangeGroundplan(object sender, EventArgs e) 
 		{
 			cChangeGroundplan cGroundplan = new cChangeGroundplan(WLANParent);
+			cGroundplan.Closed += delegate { WLANParent.drawFloor(); };
 			cGroundplan.Show();
 		}
 

@@ -49,7 +49,13 @@ namespace n_wlan_visualizer
 			{
 				p.StartInfo.FileName=WLANParent.sLocalPath+"\\Help\\html\\index.html";
 				// Starting the process with an HTML file as FileName opens it in the program
-				// registered for that file type.
+				// registered for that file type. Mono cannot do that, so on Unix xdg-open gets the page.
+				if(Environment.OSVersion.Platform == PlatformID.Unix)
+				{
+					p.StartInfo.Arguments = "\"" + p.StartInfo.FileName.Replace('\\', '/') + "\"";
+					p.StartInfo.FileName = "xdg-open";
+					p.StartInfo.UseShellExecute = false;
+				}
 				p.Start();
 			}
 			else
