@@ -198,6 +198,29 @@ namespace tests
 			Assert.DoesNotContain("$", sIndex + sRoof);
 		}
 
+		/// <summary>
+		/// The egg is shown a little after it is made, as the program shows it. The closing handler
+		/// hides it and waits, so that its thread has ended before the form is disposed.
+		/// </summary>
+		[Fact]
+		public void EasterEggMovesOnceShownAndTheMagicWordClosesIt()
+		{
+			EasterEgg cEgg = new EasterEgg();
+			cEgg.FormClosing += delegate { cEgg.Hide(); System.Threading.Thread.Sleep(200); };
+			System.Threading.Thread.Sleep(200);
+			cEgg.Show();
+			for (int i = 0; i < 20; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+			Point pStart = cEgg.Location;
+			for (int i = 0; i < 100 && cEgg.Location == pStart; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+			Assert.NotEqual(pStart, cEgg.Location);
+			foreach (char c in "müxscha")
+				call(cEgg, "OnKeyPress", new KeyPressEventArgs(c));
+			Assert.True(cEgg.Visible);
+			foreach (char c in "mümüscha")
+				call(cEgg, "OnKeyPress", new KeyPressEventArgs(c));
+			Assert.True(cEgg.IsDisposed);
+		}
+
 		[Fact]
 		public void PreferencesKeepAnExistingTemplatesFolder()
 		{

@@ -32,10 +32,6 @@ namespace n_wlan_visualizer
 			Py = Location.Y;
 			Mx = pictureBox1.Location.X;
 			My = pictureBox1.Location.Y;
-
-			// The thread ends when Visible turns false, so closing the form also ends the bounce
-			// loop.
-			new Thread(new ThreadStart(ThreadFkt)).Start();
 		}
 
 		/// <summary>
@@ -100,6 +96,7 @@ namespace n_wlan_visualizer
             this.ShowInTaskbar = false;
             this.Text = "EasterEgg";
             this.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.EasterEgg_KeyPress);
+            this.Load += new System.EventHandler(this.EasterEgg_Load);
             this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.EasterEgg_MouseMove);
             this.ResumeLayout(false);
 
@@ -181,6 +178,13 @@ namespace n_wlan_visualizer
 				Application.DoEvents();
 				Thread.Sleep(10);
             }
+        }
+
+        private void EasterEgg_Load(object sender, System.EventArgs e)
+        {
+            // The thread ends when Visible turns false, so closing the form also ends the bounce
+            // loop.
+            new Thread(new ThreadStart(ThreadFkt)).Start();
         }
 
         private void pictureBox1_Click(object sender, System.EventArgs e)
