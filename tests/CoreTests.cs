@@ -243,6 +243,14 @@ namespace tests
             Assert.Equal(20, b.Scale);
         }
 
+        [Fact]
+        public void Type_converter_lists_array_elements_null_included()
+        {
+            System.ComponentModel.PropertyDescriptorCollection props = new c_type_converter().GetProperties(null, new object[] { "a", null }, null);
+            Assert.Equal(new[] { "ArrayElement1", "ArrayElement2" }, props.Cast<System.ComponentModel.PropertyDescriptor>().Select(p => p.Name));
+            Assert.Null(props[1].GetValue(null));
+        }
+
         [Theory]
         [InlineData("0,5")]
         [InlineData("0.5")]

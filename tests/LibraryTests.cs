@@ -74,15 +74,26 @@ namespace tests
 		}
 
 		[Fact]
-		public void Matrix_SingularOrZeroPivotGivesNonFiniteValues()
+		public void Matrix_SingularGivesNonFiniteValuesAZeroPivotIsSwapped()
 		{
 			Matrix s = M(2, 2, 1, 2, 2, 4);
 			Assert.Equal(0, s.Determinante);
 			Matrix inv = (Matrix)s.Invert();
 			Assert.True(double.IsPositiveInfinity(inv[0, 0]));
 			Assert.True(double.IsInfinity(s.GaussIt(M(2, 1, 1, 1))[1, 0]));
-			// no pivot search: a regular matrix with a zero on the diagonal fails too
-			Assert.True(double.IsNaN(M(2, 2, 0, 1, 1, 0).GaussIt(M(2, 1, 1, 1))[0, 0]));
+			Assert.Equal(M(3, 1, 1, 2, 3), M(3, 3, 0, 1, 0, 0, 0, 1, 1, 0, 0).GaussIt(M(3, 1, 2, 3, 1)));
+		}
+
+		[Fact]
+		public void EqualityOperatorsTakeNull()
+		{
+			Matrix mNull = null;
+			Complex cNull = null;
+			DoubleBox dNull = null;
+			Assert.True(mNull == null && cNull == null && dNull == null);
+			Assert.False(mNull != null || cNull != null || dNull != null);
+			Assert.False(mNull == M(1, 1, 0) || cNull == new Complex(0, 0) || dNull == new DoubleBox(0));
+			Assert.True(M(1, 1, 0) != mNull && new Complex(0, 0) != cNull && new DoubleBox(0) != dNull);
 		}
 
 		static MatrixDec MD(int n, double[] v)
@@ -169,6 +180,9 @@ namespace tests
 			Assert.Equal(0m, e.Im);
 			Assert.Equal(1.5707963267949m, ComplexDec.Ln(new ComplexDec(0, 1)).Im);
 			Assert.Throws<DivideByZeroException>(() => a / new ComplexDec());
+			Assert.Equal(0m, new ComplexDec().Rad);
+			Assert.Equal(0m, ComplexDec.Pow(new ComplexDec(), 2).Rad);
+			Assert.Throws<ArgumentOutOfRangeException>(() => ComplexDec.Ln(new ComplexDec()));
 		}
 
 		[Fact]
@@ -204,8 +218,9 @@ namespace tests
 			Assert.Equal(MathDec.Sin(1m), MathDec.Sin(1m + 10 * MathDec.PI), 20);
 			Assert.Equal(MathDec.Cos(-1m), MathDec.Cos(-1m - 8 * MathDec.PI), 20);
 			int prec;
-			Assert.Equal(0m, MathDec.Exp(100m, out prec));
+			Assert.Equal(0m, MathDec.Exp(-100m, out prec));
 			Assert.Equal(1, prec);
+			Assert.Throws<OverflowException>(() => MathDec.Exp(100m));
 		}
 
 		static PaintHelp View()
@@ -260,6 +275,17 @@ namespace tests
 			Assert.Equal(1, calls);
 			Assert.Equal(489, ph.ConvertX(1000));
 			Assert.Equal(489, ph.ConvertY(1000));
+
+			PaintHelp clone = (PaintHelp)ph.Clone();
+			clone.PaintComms.Clear();
+			clone.Paint += p => { p.Clear(Brushes.White); return true; };
+			using (Bitmap screen = new Bitmap(800, 600))
+			using (Graphics g = Graphics.FromImage(screen))
+			{
+				clone.DoPaint(g, 800, 600);
+				Assert.Equal(Color.White.ToArgb(), screen.GetPixel(400, 300).ToArgb());
+			}
+			Assert.Equal(489, clone.ConvertY(1000));
 		}
 
 		static void AssertGps(c_gps_coordinate expected, c_gps_coordinate actual)
@@ -302,8 +328,6 @@ namespace tests
 			c_coordinate a = new c_coordinate(ax, ay, 0), b = new c_coordinate(bx, by, 0);
 			c_gps_coordinate aGps = new c_gps_coordinate(52.1, 34.2, 2), bGps = new c_gps_coordinate(52.3, 34.9, 2);
 			c_gps_converter conv = new c_gps_converter();
-			// plan points are mirrored with the previous call's mirror, so a mirrored calibration takes two calls
-			conv.calibrate(mx, my, a, b, aGps, bGps);
 			conv.calibrate(mx, my, a, b, aGps, bGps);
 			AssertGps(aGps, conv.convert_to_gps(a));
 			AssertGps(bGps, conv.convert_to_gps(b));

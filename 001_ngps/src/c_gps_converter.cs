@@ -136,8 +136,10 @@ namespace n_gps
             c_coordinate diff_yours = new c_coordinate();
             c_coordinate diff_theirs = new c_coordinate();
 
-            // Virtual points are mirrored with the mirror from the previous calibration; the flags
-            // passed here only take effect in the final call.
+            // Virtual points are mirrored with the mirror of the flags passed here, the one the
+            // final call builds again.
+            mMirror[1, 1] = mirrorXaxis ? -1 : 1;
+            mMirror[0, 0] = mirrorYaxis ? -1 : 1;
             Matrix v = new Matrix(3, 1);
             Matrix a_mirrored = new Matrix(3, 1);
             Matrix b_mirrored = new Matrix(3, 1);

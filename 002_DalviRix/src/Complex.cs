@@ -170,7 +170,8 @@ namespace DalviRix
 		/// <returns></returns>
 		public static bool operator==(Complex A,Complex B)
 		{
-			// A null left operand throws NullReferenceException.
+			// Two nulls are equal, one null is unequal to any number.
+			if((object)A==null) return (object)B==null;
 			return A.Equals(B);
 		}
 		/// <summary>
@@ -181,7 +182,7 @@ namespace DalviRix
 		/// <returns></returns>
 		public static bool operator!=(Complex A,Complex B)
 		{
-			return !A.Equals(B);
+			return !(A==B);
 		}
 		#endregion
 		#region Schnittstellen: GroupMath

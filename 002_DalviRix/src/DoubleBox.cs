@@ -48,6 +48,7 @@ namespace DalviRix
 		/// <returns></returns>
 		public static bool operator==(DoubleBox A,DoubleBox B)
 		{
+			if((object)A==null) return (object)B==null;
 			return A.Equals(B);
 		}
 		/// <summary>
@@ -58,7 +59,7 @@ namespace DalviRix
 		/// <returns></returns>
 		public static bool operator!=(DoubleBox A,DoubleBox B)
 		{
-			return !A.Equals(B);
+			return !(A==B);
 		}
 		#region GroupMath Members
 

@@ -98,8 +98,9 @@ namespace DalviRix
 		/// </summary>
 		public static decimal Exp(decimal x,out int prec)
 		{
-			// A decimal overflow in the series, for large |x|, is caught and reported as 0 with
-			// prec=1; a result of 0 can mean either this failure or a genuine underflow.
+			// A decimal overflow in the series, for large negative x, is caught and reported as 0
+			// with prec=1, since e^x is then below decimal's resolution; for positive x the result
+			// itself does not fit, and the OverflowException is passed on.
 			try
 			{
 				// Exp sums every term x^k/k!, so unlike Sin and Cos there is no parity test and no
@@ -122,7 +123,7 @@ namespace DalviRix
 				return summ;					// Reihe, Exp-Wert
 			}
 			catch
-			{prec=1;return 0;}
+			{if(x>0) throw; prec=1;return 0;}
 		}
 		/// <summary>
 		/// Berechnung von e^x (mit Lateinisch: e = Eulersche-Zahl), (expz)
@@ -132,6 +133,7 @@ namespace DalviRix
 		/// <summary>	Berechnung des natürlichen Logarithmus (Ln(x)), oder Log(Math.E,x).	</summary>
 		public static decimal Ln(decimal x,out int prec)
 		{
+			if(x<=0) throw new ArgumentOutOfRangeException("x",x,"Logarithmus nur für x>0 definiert");
 			// log(x)=-log(1/x)
 			if(x>1) return -Ln(1/x,out prec);
 			// log(e*x)=log(e)+log(x)=1+log(x)
@@ -165,8 +167,9 @@ namespace DalviRix
 		{
 			// e2 is already set here, but Exp overwrites it through its out parameter.
 			int e1,e2=0;
-			// a^b = e^(b*ln a). Ln recurses forever for a<=0 (it keeps multiplying by E), so a
-			// must be positive.
+			// 0^b is 0 for b>0, as the radius of a zero complex number needs.
+			if(a==0 && b>0) {prec=0;return 0;}
+			// a^b = e^(b*ln a). Ln throws for a<=0, so a must otherwise be positive.
 			decimal erg=Exp(b*Ln(a,out e1),out e2);
 			// The reported step count is the sum of the Ln and Exp counts.
 			prec=e1+e2;
@@ -456,6 +459,8 @@ namespace DalviRix
 			{
 				// quadratische Matrix als Voraussetzung
 				if(Zeilen!=Spalten) throw new Exception("Matrix muss für Determinante quadratisch sein: "+Zeilen.ToString()+"x"+Spalten.ToString());
+				// Die leere Matrix (Minor einer 1x1-Matrix) hat die Determinante 1
+				if(Zeilen==0) return 1;
 				// Abbruch der rekursion für Zeilen==1
 				if(Zeilen==1) return this[0,0];
 				// Abbruch der rekursion für Zeilen==2

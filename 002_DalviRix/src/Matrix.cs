@@ -196,6 +196,8 @@ namespace DalviRix
 			{
 				// quadratische Matrix als Voraussetzung
 				if(Zeilen!=Spalten) throw new Exception("Matrix muss für Determinante quadratisch sein: "+Zeilen.ToString()+"x"+Spalten.ToString());
+				// Die leere Matrix (Minor einer 1x1-Matrix) hat die Determinante 1
+				if(Zeilen==0) return 1;
 				// Abbruch der rekursion für Zeilen==1
 				if(Zeilen==1) return this[0,0];
 				// Abbruch der rekursion für Zeilen==2
@@ -302,7 +304,8 @@ namespace DalviRix
 		/// </summary>
 		public static bool operator==(Matrix A,Matrix B)
 		{
-			// A null left operand throws NullReferenceException.
+			// Two nulls are equal, one null is unequal to any matrix.
+			if((object)A==null) return (object)B==null;
 			return A.Equals(B);
 		}
 		/// <summary>
@@ -310,7 +313,7 @@ namespace DalviRix
 		/// </summary>
 		public static bool operator!=(Matrix A,Matrix B)
 		{
-			return !A.Equals(B);
+			return !(A==B);
 		}
 
 		#region Schnittstellen: GroupMath
@@ -423,8 +426,17 @@ namespace DalviRix
 			// Obere Dreiecksform erstellen
 			for(int i=0;i<Spalten;i++)
 			{
-				// Forward elimination without pivot search: a zero on the diagonal M[i,i] gives
-				// Infinity or NaN.
+				// A zero on the diagonal M[i,i] is swapped with the first row below that has a
+				// value in column i; a singular matrix still gives Infinity or NaN.
+				for(int p=i+1;p<Zeilen && M[i,i]==0;p++)
+				{
+					if(M[p,i]==0) continue;
+					for(int k=0;k<Spalten;k++)
+					{
+						double t=M[i,k]; M[i,k]=M[p,k]; M[p,k]=t;
+					}
+					double tb=B[i,0]; B[i,0]=B[p,0]; B[p,0]=tb;
+				}
 				for(int j=i+1;j<Spalten;j++)
 				{
 					// Faktor

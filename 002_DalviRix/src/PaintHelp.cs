@@ -190,7 +190,10 @@ namespace DalviRix
 				if(!doPocketMode)
 				{
 					if(I!=null)
+					{
+						pGr.Dispose();
 						I.Dispose();
+					}
 					I = new Bitmap(W,H);
 					System.GC.Collect();
 					pGr = Graphics.FromImage(I);
@@ -337,12 +340,15 @@ namespace DalviRix
 			PH.Ah=Ah;
 			PH.Aw=Aw;
 			PH.I=null;
-			PH.IOh=IOh;
-			PH.IOw=IOw;
+			// Sizes of 0 make the clone's first DoPaint build its own buffer.
+			PH.IOh=0;
+			PH.IOw=0;
 			PH.Oh=Oh;
 			PH.Ow=Ow;
 			PH.AsOh=AsOh;
 			PH.AsOw=AsOw;
+			PH.doAspect=doAspect;
+			PH.doPocketMode=doPocketMode;
 			// ArrayList.Clone copies only the list, so the clone shares the callbacks and the
 			// RegionStruct objects. The buffer and its Graphics are not carried over.
 			PH.paintComms=(ArrayList)paintComms.Clone();
@@ -411,7 +417,9 @@ namespace DalviRix
 				break;
 			}
 			double Sz;
-			SizeF SFSz = PGr.MeasureString(s,new Font(FontName,10,FS),10000,SF);
+			Font F = new Font(FontName,10,FS);
+			SizeF SFSz = PGr.MeasureString(s,F,10000,SF);
+			F.Dispose();
 			// Text is measured at 10 points and scaled linearly, then the smaller of the width and
 			// height factors is taken so the text fits in R.
 			Sz = R.Width/SFSz.Width*10;
@@ -428,8 +436,9 @@ namespace DalviRix
 				else
 					break;
 			}
-			Font F = new Font(FontName,(float)Sz,FS);
+			F = new Font(FontName,(float)Sz,FS);
 			PGr.DrawString(s,F,B,R,SF);
+			F.Dispose();
 		}
 
 		public void Clear(Brush B)

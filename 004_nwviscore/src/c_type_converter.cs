@@ -34,8 +34,8 @@ namespace n_wvis_core {
 				// Numbering starts at 1, giving names like ArrayElement1, ArrayElement2.
 				int counter = 1;
 				foreach( object myIx in ( System.Collections.IEnumerable )value ) {
-					// Throws on a null element, because GetType needs an instance.
-					System.Type myType = myIx.GetType();
+					// A null element has no type of its own and is shown as an empty object.
+					System.Type myType = myIx == null ? typeof( object ) : myIx.GetType();
 					string myElementName = "ArrayElement" + counter;
 					System.Attribute[] myAttributesArRe = {
 				                                             new System.ComponentModel.BrowsableAttribute( true ),

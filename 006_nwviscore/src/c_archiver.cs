@@ -15,10 +15,15 @@ namespace n_wvis_core
             BinaryReader WVLReader = new BinaryReader(WVLFileStream);
 
             c_building cBuilding = new c_building();
-            cBuilding.load(WVLReader);
-
-            WVLReader.Close();
-            WVLFileStream.Close();
+            try
+            {
+                cBuilding.load(WVLReader);
+            }
+            finally
+            {
+                WVLReader.Close();
+                WVLFileStream.Close();
+            }
 
             return cBuilding;
         }
@@ -43,10 +48,15 @@ namespace n_wvis_core
             
             BinaryWriter WVLWriter = new BinaryWriter(WVLFileStream);
 
-            cBuilding.save(WVLWriter);
-
-            WVLWriter.Close();
-            WVLFileStream.Close();
+            try
+            {
+                cBuilding.save(WVLWriter);
+            }
+            finally
+            {
+                WVLWriter.Close();
+                WVLFileStream.Close();
+            }
         }
     }
 }

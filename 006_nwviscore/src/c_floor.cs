@@ -77,7 +77,7 @@ namespace n_wvis_core
 
             this.MyView.draw(cPH);
             // Outlines the floor plan using the viewer's width and height.
-            cPH.PGr.DrawRectangle(new Pen(Color.Black), cPH.Convert(0.0, 0.0, this.MyView.Width, this.MyView.Height));
+            cPH.PGr.DrawRectangle(Pens.Black, cPH.Convert(0.0, 0.0, this.MyView.Width, this.MyView.Height));
         }
  
 
