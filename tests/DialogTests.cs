@@ -198,6 +198,18 @@ namespace tests
 			Assert.DoesNotContain("$", sIndex + sRoof);
 		}
 
+		private class WatchedEgg : EasterEgg
+		{
+			private readonly System.Threading.Thread tOwner = System.Threading.Thread.CurrentThread;
+			public bool bMovedByAnotherThread;
+
+			protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
+			{
+				bMovedByAnotherThread |= System.Threading.Thread.CurrentThread != tOwner;
+				base.SetBoundsCore(x, y, width, height, specified);
+			}
+		}
+
 		/// <summary>
 		/// The egg is shown a little after it is made, as the program shows it. The closing handler
 		/// hides it and waits, so that its thread has ended before the form is disposed.
@@ -205,7 +217,7 @@ namespace tests
 		[Fact]
 		public void EasterEggMovesOnceShownAndTheMagicWordClosesIt()
 		{
-			EasterEgg cEgg = new EasterEgg();
+			WatchedEgg cEgg = new WatchedEgg();
 			cEgg.FormClosing += delegate { cEgg.Hide(); System.Threading.Thread.Sleep(200); };
 			System.Threading.Thread.Sleep(200);
 			cEgg.Show();
@@ -213,6 +225,7 @@ namespace tests
 			Point pStart = cEgg.Location;
 			for (int i = 0; i < 100 && cEgg.Location == pStart; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
 			Assert.NotEqual(pStart, cEgg.Location);
+			Assert.False(cEgg.bMovedByAnotherThread);
 			foreach (char c in "müxscha")
 				call(cEgg, "OnKeyPress", new KeyPressEventArgs(c));
 			Assert.True(cEgg.Visible);

@@ -154,6 +154,25 @@ namespace tests
 			mouse("drawingPanel_MouseMove", 10, 110);
 			Assert.Equal(100, w.LineLength);
 			cCalibrate cDialog = new cCalibrate(w);
+			foreach (string sLength in new[] { "abc", "0" })
+			{
+				cDialog.Controls["lengthBox"].Text = sLength;
+				int iShown = 0;
+				Timer answer = new Timer { Interval = 100 };
+				answer.Tick += delegate
+				{
+					Form cMessage = null;
+					foreach (Form f in Application.OpenForms)
+						if (f.GetType().Name == "MessageBoxForm") { cMessage = f; }
+					if (cMessage != null) { iShown++; cMessage.Close(); }
+				};
+				answer.Start();
+				call(cDialog, "okButton_Click", cDialog, EventArgs.Empty);
+				answer.Dispose();
+				Assert.Equal(1, iShown);
+				Assert.Equal(10, w.building.Scale);
+			}
+			cDialog.Controls["lengthBox"].Text = "5";
 			call(cDialog, "okButton_Click", cDialog, EventArgs.Empty);
 			Assert.Equal(20, w.building.Scale);
 			Assert.Equal(20, ((c_interpolator)w.building.Interpolator).Scale);

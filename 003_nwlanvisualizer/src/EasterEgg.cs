@@ -124,55 +124,60 @@ namespace n_wlan_visualizer
 		{
 			while(Visible)
 			{
-				Px += Vx; Py += Vy;
-				R += Vr;
+				// The step reads and sets the form, so it runs on the form's own thread; BeginInvoke
+				// does not wait for it.
+				BeginInvoke(new MethodInvoker(delegate
+				{
+					Px += Vx; Py += Vy;
+					R += Vr;
 
-				if (Px + Width > Screen.PrimaryScreen.Bounds.Right)
-				{
-					Px = Screen.PrimaryScreen.Bounds.Right - Width; Vx = -Vx;
-				}
-				if (Px < Screen.PrimaryScreen.Bounds.Left)
-				{
-					Px = Screen.PrimaryScreen.Bounds.Left; Vx = -Vx;
-				}
-				if (Py + Height > Screen.PrimaryScreen.Bounds.Bottom)
-				{
-					Py = Screen.PrimaryScreen.Bounds.Bottom - Height; Vy = -Vy;
-				}
-				if (Py < Screen.PrimaryScreen.Bounds.Top)
-				{
-					Py = Screen.PrimaryScreen.Bounds.Top; Vy = -Vy;
-				}
+					if (Px + Width > Screen.PrimaryScreen.Bounds.Right)
+					{
+						Px = Screen.PrimaryScreen.Bounds.Right - Width; Vx = -Vx;
+					}
+					if (Px < Screen.PrimaryScreen.Bounds.Left)
+					{
+						Px = Screen.PrimaryScreen.Bounds.Left; Vx = -Vx;
+					}
+					if (Py + Height > Screen.PrimaryScreen.Bounds.Bottom)
+					{
+						Py = Screen.PrimaryScreen.Bounds.Bottom - Height; Vy = -Vy;
+					}
+					if (Py < Screen.PrimaryScreen.Bounds.Top)
+					{
+						Py = Screen.PrimaryScreen.Bounds.Top; Vy = -Vy;
+					}
 
-				int mx = PointToScreen(pictureBox1.Location).X;
-				int my = PointToScreen(pictureBox1.Location).Y;
+					int mx = PointToScreen(pictureBox1.Location).X;
+					int my = PointToScreen(pictureBox1.Location).Y;
 
-				double df, dw;
-				// df and dw are the pointer's distance beyond a margin inside the picture, 20
-				// pixels across and 10 down; inside the margins both are 0.
-				if (Mx < mx + 20) df = (mx + 20) - Mx;
-				else if (Mx > mx + pictureBox1.Width - 20) df = Mx - mx - pictureBox1.Width - 20;
-				else df = 0;
-				if (My < my + 10) dw = my - My + 10;
-				else if (My > my + pictureBox1.Height - 10) dw = My - my - pictureBox1.Height - 10;
-				else dw = 0;
-				// Distance over 300 gives opacity and speed: 150 pixels away gives R 0.5 and speed
-				// 0.8/0.5 = 1.6; near the picture R is floored at 0.1 for speed 8.
-				R = Math.Sqrt(df * df + dw * dw) / 300;
-				Vx = Math.Sign(Vx) * Math.Max(0.3, 0.8 / Math.Max(0.1, R));
-				Vy = Math.Sign(Vy) * Math.Max(0.3, 0.8 / Math.Max(0.1, R));
-				// Past 40% of the word, with 6 letters more than 2.4 typed, random jitter grows:
-				// with 4 typed it is up to ±(10 − 4) = ±6 per step.
-				if (ExitPos > Exit.Length * 0.4) // there is already a little mouse around!
-				{
-					Vx += (1 - 2 * Rand.NextDouble()) * (10 - Math.Max(0, 2 * (Exit.Length - ExitPos)));
-					Vy += (1 - 2 * Rand.NextDouble()) * (10 - Math.Max(0, 2 * (Exit.Length - ExitPos)));
-				}
+					double df, dw;
+					// df and dw are the pointer's distance beyond a margin inside the picture, 20
+					// pixels across and 10 down; inside the margins both are 0.
+					if (Mx < mx + 20) df = (mx + 20) - Mx;
+					else if (Mx > mx + pictureBox1.Width - 20) df = Mx - mx - pictureBox1.Width + 20;
+					else df = 0;
+					if (My < my + 10) dw = my - My + 10;
+					else if (My > my + pictureBox1.Height - 10) dw = My - my - pictureBox1.Height + 10;
+					else dw = 0;
+					// Distance over 300 gives opacity and speed: 150 pixels away gives R 0.5 and speed
+					// 0.8/0.5 = 1.6; near the picture R is floored at 0.1 for speed 8.
+					R = Math.Sqrt(df * df + dw * dw) / 300;
+					Vx = Math.Sign(Vx) * Math.Max(0.3, 0.8 / Math.Max(0.1, R));
+					Vy = Math.Sign(Vy) * Math.Max(0.3, 0.8 / Math.Max(0.1, R));
+					// Past 40% of the word, with 6 letters more than 2.4 typed, random jitter grows:
+					// with 4 typed it is up to ±(10 − 4) = ±6 per step.
+					if (ExitPos > Exit.Length * 0.4) // there is already a little mouse around!
+					{
+						Vx += (1 - 2 * Rand.NextDouble()) * (10 - Math.Max(0, 2 * (Exit.Length - ExitPos)));
+						Vy += (1 - 2 * Rand.NextDouble()) * (10 - Math.Max(0, 2 * (Exit.Length - ExitPos)));
+					}
 
-				// R is clamped to 0..1 because Opacity only takes that range.
-				if (R < 0) R = 0; if (R > 1) R = 1;
-				Opacity = R;
-				Location = new Point((int)Px, (int)Py);
+					// R is clamped to 0..1 because Opacity only takes that range.
+					if (R < 0) R = 0; if (R > 1) R = 1;
+					Opacity = R;
+					Location = new Point((int)Px, (int)Py);
+				}));
 				
 				// DoEvents keeps messages flowing during the ten-millisecond step loop.
 				Application.DoEvents();

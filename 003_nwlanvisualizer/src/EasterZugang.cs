@@ -155,6 +155,7 @@ namespace n_wlan_visualizer
 			// the bouncing window is closed.
 			EasterEgg fe = new EasterEgg();
 			fe.ShowDialog();
+			fe.Dispose();
 		}
     }
 }

@@ -159,8 +159,14 @@ namespace n_wlan_visualizer
 			// if the line has a proper length
 			if(WLANParent.LineLength != 0) 
 			{
+				double dLength;
+				if(!double.TryParse(lengthBox.Text, out dLength) || dLength <= 0)
+				{
+					MessageBox.Show("Please enter the length in meters as a number greater than 0.");
+					return;
+				}
 				// set the new scale
-				WLANParent.building.Scale = WLANParent.LineLength / Convert.ToDouble(lengthBox.Text) / WLANParent.scaleFactor;
+				WLANParent.building.Scale = WLANParent.LineLength / dLength / WLANParent.scaleFactor;
 			}
 			Close();
 		}

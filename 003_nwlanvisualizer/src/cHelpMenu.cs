@@ -62,6 +62,7 @@ namespace n_wlan_visualizer
 			{
 				MessageBox.Show("The help files had been removed.\nPlease put the help files back to their location within the programm's folder.");
 			}
+			p.Dispose();
 		}
 
 		private void OnAbout(object sender, System.EventArgs e)

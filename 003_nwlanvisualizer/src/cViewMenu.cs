@@ -170,13 +170,12 @@ namespace n_wlan_visualizer
 		{
 			// set new floor
 			this.WLANParent.floor = (n_wvis_core.c_floor)this.menuCommands[sender];
-			// The image is expected beside the building file, but the message also inserts
-			// s_floorFilePath, so the path shown can differ from the path checked.
+			// The image is expected beside the building file, and the message shows that path.
 			if (!System.IO.File.Exists(System.IO.Path.GetDirectoryName(this.WLANParent.buildingFilePath) + "\\"
 				                       + this.WLANParent.floor.FloorViewer.FileName))
 			{
 				MessageBox.Show("File named \"" + System.IO.Path.GetDirectoryName(this.WLANParent.buildingFilePath) + "\\"
-					             + this.WLANParent.s_floorFilePath + this.WLANParent.floor.FloorViewer.FileName + "\" does not exists!");
+					             + this.WLANParent.floor.FloorViewer.FileName + "\" does not exists!");
 				return;
 			}
 			else
@@ -199,9 +198,8 @@ namespace n_wlan_visualizer
 			if (this.WLANParent.point != null)
 			{
 				this.WLANParent.myPropertyContent.FullTitle = "Point Properties";
-				// Uses IsAccessible as the visibility test; when it is already true the panel is
-				// only updated, not shown again.
-				if (this.WLANParent.myPropertyPanel.IsAccessible == false)
+				// When the panel is already visible it is only updated, not shown again.
+				if (this.WLANParent.myPropertyPanel.Visible == false)
 				{
 					this.WLANParent.myPropertyPanel.Show();				
 				}
@@ -214,7 +212,7 @@ namespace n_wlan_visualizer
 			if (this.WLANParent.floor != null)
 			{
 				this.WLANParent.myPropertyContent.FullTitle = "Floor Properties";
-				if (this.WLANParent.myPropertyPanel.IsAccessible == false)
+				if (this.WLANParent.myPropertyPanel.Visible == false)
 				{
 					this.WLANParent.myPropertyPanel.Show();				
 				}
@@ -225,7 +223,7 @@ namespace n_wlan_visualizer
 		private void OnShowBuildingProperties(object sender, System.EventArgs e)
 		{
 			this.WLANParent.myPropertyContent.FullTitle = "Building Properties";
-			if (this.WLANParent.myPropertyPanel.IsAccessible == false)
+			if (this.WLANParent.myPropertyPanel.Visible == false)
 			{
 				this.WLANParent.myPropertyPanel.Show();					
 			}

@@ -50,6 +50,7 @@ namespace n_wlan_visualizer
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                if (IStreamWriter_Writer != null) IStreamWriter_Writer.Close();
                 return;
             }
             // Tokens are tested in this array order and each one found is replaced in place. A
@@ -145,13 +146,14 @@ namespace n_wlan_visualizer
                                                 // floor_menu.txt is reopened for every floor, so the
                                                 // whole snippet is emitted once per floor in
                                                 // building order. If it cannot be opened, the method
-                                                // returns early and leaves the output writer
-                                                // unflushed and unclosed.
+                                                // closes the page written so far and returns early.
                                                 IStreamReader_ReaderFloor = new StreamReader(WLANParent.sTemplatesPath + @"\floor_menu.txt");
                                             }
                                             catch (Exception ex)
                                             {
                                                 MessageBox.Show(ex.Message);
+                                                IStreamWriter_Writer.Close();
+                                                IStreamReader_Reader.Close();
                                                 return;
                                             }
 
@@ -206,6 +208,7 @@ namespace n_wlan_visualizer
                                                     IStreamWriter_Writer.WriteLine(sLineFloor);
                                                 }
                                             }
+                                            IStreamReader_ReaderFloor.Close();
                                         }
                                         break;
                                     }
@@ -218,6 +221,7 @@ namespace n_wlan_visualizer
 
             IStreamWriter_Writer.Flush();
             IStreamWriter_Writer.Close();
+            IStreamReader_Reader.Close();
         }
 
         /// <summary>
@@ -241,6 +245,7 @@ namespace n_wlan_visualizer
                 catch (Exception ex)
                 {
                     MessageBox.Show(ex.Message);
+                    if (IStreamReader_Reader != null) IStreamReader_Reader.Close();
                     return;
                 }
 
@@ -333,6 +338,8 @@ namespace n_wlan_visualizer
                                                 catch (Exception ex)
                                                 {
                                                     MessageBox.Show(ex.Message);
+                                                    IStreamWriter_Writer.Close();
+                                                    IStreamReader_Reader.Close();
                                                     return;
                                                 }
 
@@ -371,6 +378,7 @@ namespace n_wlan_visualizer
                                                         IStreamWriter_Writer.WriteLine(sLineFloor);
                                                     }
                                                 }
+                                                IStreamReader_ReaderFloor.Close();
                                             }
                                             break;
                                         }
@@ -380,9 +388,11 @@ namespace n_wlan_visualizer
                         IStreamWriter_Writer.WriteLine(sLine);
                     }
                 }
-                // Flush and Close run per floor, since a new writer is created on each pass.
+                // Flush and Close run per floor, since a new writer and reader are created on each
+                // pass.
                 IStreamWriter_Writer.Flush();
                 IStreamWriter_Writer.Close();
+                IStreamReader_Reader.Close();
             }
         }
 
@@ -450,8 +460,10 @@ namespace n_wlan_visualizer
                 // into the bitmap.
                 cPaintHelp.Oh = WLANParent.floor.FloorViewer.Height;
                 cPaintHelp.Ow = WLANParent.floor.FloorViewer.Width;
-                cPaintHelp.DoPaint(Graphics.FromImage(bmp), bmp.Width, bmp.Height);
+                using (Graphics g = Graphics.FromImage(bmp))
+                    cPaintHelp.DoPaint(g, bmp.Width, bmp.Height);
                 bmp.Save(Path.Combine(path, tmpFloor.Name + ".jpg"), ImageFormat.Jpeg);
+                bmp.Dispose();
             }
             // Restores the selection saved at the start. This line is not reached if rendering any
             // floor throws.
