@@ -218,8 +218,7 @@ namespace DalviRix
 		public FieldMath Mult(FieldMath B)
 		{
 			if(!(B is Complex)) return null;
-			Complex ret=this*((Complex)B);
-			return ret;
+			return this*((Complex)B);
 		}
 		/// <summary>
 		/// Gibt die inverse Zahl, mit dem Einheits-Element (Identity) multipliziert.

@@ -40,7 +40,7 @@ namespace DalviRix
 					// Signs alternate between the odd terms: +x, -x^3/6, +x^5/120.
 					pn=-pn;
 				}
-				// Unverzweigt besser, weil sonnst FehlerÃ¼berlauf bei Decimalmultiplikationen!
+				// Unverzweigt besser, weil sonnst Fehlerüberlauf bei Decimalmultiplikationen!
 				x2*=x/((decimal)k+1.0m);
 				k++;
 			}
@@ -75,7 +75,7 @@ namespace DalviRix
 					summ+=pn*x2;
 					pn=-pn;
 				}
-				// Unverzweigt besser, weil sonnst FehlerÃ¼berlauf bei Decimalmultiplikationen!
+				// Unverzweigt besser, weil sonnst Fehlerüberlauf bei Decimalmultiplikationen!
 				// Exponenten mit dem Faktor multiplizieren und nächsten Faktor vorbereiten.
 				x2*=x/((decimal)k+1.0m);
 				k++;
@@ -112,7 +112,7 @@ namespace DalviRix
 				{
 					// Reihe Aufsummieren
 					summ+=x2;
-					// Unverzweigt besser, weil sonnst FehlerÃ¼berlauf bei Decimalmultiplikationen!
+					// Unverzweigt besser, weil sonnst Fehlerüberlauf bei Decimalmultiplikationen!
 					// Exponenten mit dem Faktor multiplizieren und nächsten Faktor vorbereiten.
 					x2*=x/((decimal)k+1.0m);
 					k++;

@@ -476,8 +476,7 @@ namespace DalviRix
 		/// <returns></returns>
 		public object Clone()
 		{
-			Matrix output=new Matrix(this);
-			return output;
+			return new Matrix(this);
 		}
 
 		#endregion

@@ -267,7 +267,7 @@ namespace DalviRix
 		{
 			return Convert(x,0,0).X;		
 		}
-			public int ConvertY(double y)
+		public int ConvertY(double y)
 		{
 			return Convert(0,y,0).Y;
 		}
@@ -315,8 +315,7 @@ namespace DalviRix
 		{
 			Point P1=Convert(x1,y1,R1);
 			Point P2=Convert(x2,y2,R2);
-			Rectangle Rctn = new Rectangle(P1.X,P1.Y,P2.X-P1.X,P2.Y-P1.Y);
-			return Rctn;
+			return new Rectangle(P1.X,P1.Y,P2.X-P1.X,P2.Y-P1.Y);
 
 		}
 
@@ -410,12 +409,8 @@ namespace DalviRix
 		{
 			// An empty string would measure as zero size and make the scale divide by zero, so a
 			// space is measured instead.
-			for(;;)
-			{
-				if(s=="")
-				{ s=" "; continue; }
-				break;
-			}
+			if(s=="")
+				s=" ";
 			double Sz;
 			Font F = new Font(FontName,10,FS);
 			SizeF SFSz = PGr.MeasureString(s,F,10000,SF);
@@ -425,17 +420,9 @@ namespace DalviRix
 			Sz = R.Width/SFSz.Width*10;
 			if(R.Height/SFSz.Height*10<Sz)
 				Sz = R.Height/SFSz.Height*10;
-			for(;;)
-			{
-				// A Font needs a positive size, so a zero result becomes 0.1.
-				if(Sz==0)
-				{
-					Sz=0.1;
-					break;
-				}
-				else
-					break;
-			}
+			// A Font needs a positive size, so a zero result becomes 0.1.
+			if(Sz==0)
+				Sz=0.1;
 			F = new Font(FontName,(float)Sz,FS);
 			PGr.DrawString(s,F,B,R,SF);
 			F.Dispose();
