@@ -163,16 +163,16 @@ namespace n_gps
             diff_theirs.Y = a_in_gps.Longitude - b_in_gps.Longitude;
 
             //calculate angle and scaling factor
-            double dAngleTheirs, dScale;
+            double dAngle, dScale;
 
             double dAngleYours = get_angle(diff_yours);
-            double dAngleThiers = get_angle(diff_theirs);
+            double dAngleTheirs = get_angle(diff_theirs);
             // Keeps the rotation in [0, 2π). Example: yours 3π/2, theirs π/2 gives π/2 + 2π − 3π/2
             // = π.
-            if (dAngleYours > dAngleThiers)
-                dAngleTheirs = dAngleThiers + Math.PI * 2 - dAngleYours;
+            if (dAngleYours > dAngleTheirs)
+                dAngle = dAngleTheirs + Math.PI * 2 - dAngleYours;
             else
-                dAngleTheirs = dAngleThiers - dAngleYours;
+                dAngle = dAngleTheirs - dAngleYours;
 
             // Ratio of the GPS distance to the virtual distance between the two points. Identical
             // virtual points divide by zero.
@@ -182,13 +182,13 @@ namespace n_gps
             // Shift chosen so that point a, after scale and rotation, lands exactly on its GPS
             // position.
             move_vector.X = a_in_gps.Latitude
-                - a_mirrored[0, 0] * dScale * Math.Cos(dAngleTheirs)
-                + a_mirrored[1, 0] * dScale * Math.Sin(dAngleTheirs);
+                - a_mirrored[0, 0] * dScale * Math.Cos(dAngle)
+                + a_mirrored[1, 0] * dScale * Math.Sin(dAngle);
             move_vector.Y = a_in_gps.Longitude
-                - a_mirrored[0, 0] * dScale * Math.Sin(dAngleTheirs)
-                - a_mirrored[1, 0] * dScale * Math.Cos(dAngleTheirs);
+                - a_mirrored[0, 0] * dScale * Math.Sin(dAngle)
+                - a_mirrored[1, 0] * dScale * Math.Cos(dAngle);
 
-            calibrate(mirrorXaxis, mirrorYaxis, dScale, dAngleTheirs, move_vector);
+            calibrate(mirrorXaxis, mirrorYaxis, dScale, dAngle, move_vector);
         }
 
         public c_gps_coordinate convert_to_gps(c_coordinate c)
@@ -202,8 +202,7 @@ namespace n_gps
             cin[2, 0] = 1;
             cout = mTransform * cin;
 
-            c_gps_coordinate gps_c = new c_gps_coordinate(cout[0, 0], cout[1, 0], cout[2, 0]);
-            return gps_c;
+            return new c_gps_coordinate(cout[0, 0], cout[1, 0], cout[2, 0]);
         }
 
         public c_coordinate convert_from_gps(c_gps_coordinate c)
@@ -216,8 +215,7 @@ namespace n_gps
             cin[2, 0] = 1;
             cout = mBacktransform * cin;
 
-            c_coordinate gps_c = new c_coordinate(cout[0, 0], cout[1, 0], cout[2, 0]);
-            return gps_c;
+            return new c_coordinate(cout[0, 0], cout[1, 0], cout[2, 0]);
         }
 
     }

@@ -15,8 +15,7 @@ namespace n_gps
         /// </summary>
         public static c_gps_coordinate get_coordinate()
         {
-            c_gps_coordinate c = new c_gps_coordinate(52 + cRandom.NextDouble(), 34 + cRandom.NextDouble(), 2 + cRandom.NextDouble());
-            return c;
+            return new c_gps_coordinate(52 + cRandom.NextDouble(), 34 + cRandom.NextDouble(), 2 + cRandom.NextDouble());
         }
 
         /// <summary>

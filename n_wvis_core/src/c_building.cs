@@ -161,8 +161,7 @@ namespace n_wvis_core
 
         public void validate()
         {
-            c_floor_comparer cfc = new c_floor_comparer();
-            this.lFloors.Sort(cfc);
+            this.lFloors.Sort(new c_floor_comparer());
         }
 
         #region Special-Methods

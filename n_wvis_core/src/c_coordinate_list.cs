@@ -105,7 +105,7 @@ namespace n_wvis_core
 		{
 			get
 			{
-				return cData.Count;;
+				return cData.Count;
 			}
 		}
 

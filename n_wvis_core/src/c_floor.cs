@@ -220,16 +220,16 @@ namespace n_wvis_core
 
             //Write the stations
             cWriter.Write(this.Stations.Count);
-            foreach (c_station cmes in this.Stations)
+            foreach (c_station cstat in this.Stations)
             {
-                cWriter.Write(cmes.X);
-                cWriter.Write(cmes.Y);
-                cWriter.Write(cmes.Z);
+                cWriter.Write(cstat.X);
+                cWriter.Write(cstat.Y);
+                cWriter.Write(cstat.Z);
 
-                cWriter.Write( cmes.Enabled );
+                cWriter.Write( cstat.Enabled );
 
-                cWriter.Write(cmes.Note);
-                cWriter.Write( cmes.Name );
+                cWriter.Write(cstat.Note);
+                cWriter.Write( cstat.Name );
             }
             
             //Write the Measurements

@@ -1,6 +1,5 @@
 using System.Drawing;
 
-using n_wvis_core;
 using DalviRix;
 namespace n_wvis_core
 {

@@ -30,29 +30,29 @@ namespace n_wvis_core {
 			// go through the property branch.
 			if( value.GetType().IsArray || value.GetType().Name.Equals( "ArrayList" ) ) {
 				//Implementierung fuer ArrayList ohne Reflection!
-				System.ComponentModel.PropertyDescriptor wuff;
+				System.ComponentModel.PropertyDescriptor myDescriptor;
 				// Numbering starts at 1, giving names like ArrayElement1, ArrayElement2.
 				int counter = 1;
-				foreach( object myIx in ( System.Collections.IEnumerable )value ) {
+				foreach( object myElement in ( System.Collections.IEnumerable )value ) {
 					// A null element has no type of its own and is shown as an empty object.
-					System.Type myType = myIx == null ? typeof( object ) : myIx.GetType();
+					System.Type myType = myElement == null ? typeof( object ) : myElement.GetType();
 					string myElementName = "ArrayElement" + counter;
-					System.Attribute[] myAttributesArRe = {
+					System.Attribute[] myAttributes = {
 				                                             new System.ComponentModel.BrowsableAttribute( true ),
 				                                             new System.ComponentModel.DescriptionAttribute( "Nested Array-Element nr. " + counter ),
 				                                             new System.ComponentModel.TypeConverterAttribute( typeof( n_wvis_core.c_type_converter ) )
 			                                             };
 
-					wuff = new c_my_prop_impl( myType , myElementName , myAttributesArRe , myIx );
-					returnCol.Add( wuff );
+					myDescriptor = new c_my_prop_impl( myType , myElementName , myAttributes , myElement );
+					returnCol.Add( myDescriptor );
 					counter++;
 				}
 			}
 			else //this means, value is not an array and not an ArrayList. ( it can be anything as obj )
 			{	
-				foreach( System.ComponentModel.PropertyDescriptor loek in System.ComponentModel.TypeDescriptor.GetProperties( value ) ) {
-					if( loek.IsBrowsable ) {
-						returnCol.Add( loek );
+				foreach( System.ComponentModel.PropertyDescriptor myDescriptor in System.ComponentModel.TypeDescriptor.GetProperties( value ) ) {
+					if( myDescriptor.IsBrowsable ) {
+						returnCol.Add( myDescriptor );
 					}
 				}
 			}		
