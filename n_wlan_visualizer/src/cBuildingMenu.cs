@@ -207,8 +207,8 @@ namespace n_wlan_visualizer
 			{
 				// Quality -1 marks a point that has no measured value yet.
 				newPoint = new c_measurement(
-					(double) this.WLANParent.cPaintHelp.ConvertBackX(this.WLANParent.drawingPanel.Width/2),
-					(double) this.WLANParent.cPaintHelp.ConvertBackY(this.WLANParent.drawingPanel.Height/2), 
+					this.WLANParent.cPaintHelp.ConvertBackX(this.WLANParent.drawingPanel.Width/2),
+					this.WLANParent.cPaintHelp.ConvertBackY(this.WLANParent.drawingPanel.Height/2), 
 					WLANParent.floor.Altitude,
 					-1);
 				WLANParent.floor.MeasurementList.add(newPoint);
@@ -229,8 +229,8 @@ namespace n_wlan_visualizer
 					yOffset += 5;
 				}
 				newPoint = new c_measurement(
-					(double) this.WLANParent.cPaintHelp.ConvertBackX((this.WLANParent.drawingPanel.Width+xOffset)/2),
-					(double) this.WLANParent.cPaintHelp.ConvertBackY((this.WLANParent.drawingPanel.Height+yOffset)/2),
+					this.WLANParent.cPaintHelp.ConvertBackX((this.WLANParent.drawingPanel.Width+xOffset)/2),
+					this.WLANParent.cPaintHelp.ConvertBackY((this.WLANParent.drawingPanel.Height+yOffset)/2),
 					WLANParent.floor.Altitude,
 					-1);
 				WLANParent.floor.MeasurementList.add(newPoint);
@@ -272,8 +272,8 @@ namespace n_wlan_visualizer
 			if(WLANParent.get_selected_station(WLANParent.drawingPanel.Width/2, WLANParent.drawingPanel.Height/2) == null) 
 			{
 				WLANParent.floor.StationList.add(new c_station(
-					(double) WLANParent.cPaintHelp.ConvertBackX(WLANParent.drawingPanel.Width/2),
-					(double) WLANParent.cPaintHelp.ConvertBackY(WLANParent.drawingPanel.Height/2),
+					WLANParent.cPaintHelp.ConvertBackX(WLANParent.drawingPanel.Width/2),
+					WLANParent.cPaintHelp.ConvertBackY(WLANParent.drawingPanel.Height/2),
 					WLANParent.floor.Altitude,
 					"")); 
 			} 

@@ -258,7 +258,7 @@ namespace n_wlan_visualizer
 				this.WLANParent.progressLabel.Visible = true;
 				this.WLANParent.progressBar.Visible = true;
 				// Progress is a fraction. For example, 0.37 becomes a bar value of 37.
-				this.WLANParent.progressBar.Value = (int)System.Convert.ToInt16(WLANParent.building.Interpolator.Progress*100);
+				this.WLANParent.progressBar.Value = System.Convert.ToInt16(WLANParent.building.Interpolator.Progress*100);
 				WLANParent.drawFloor(WLANParent.building.get_floor(WLANParent.building.Interpolator.ProcessedFloor) as c_floor);
 				// We have to invalidate the drawingframe in order to see progress (repainting)
 				// the invalidation itself is corrupt if already invalidated but not processed

@@ -55,9 +55,9 @@ namespace n_wlan_visualizer
 		{
 			// Declaration of variables
 			MenuCommand separator1 = new MenuCommand("-");
-			MenuCommand pointInfo = new MenuCommand("Point Info", (Shortcut)Shortcut.CtrlI, new System.EventHandler(this.OnShowPointInfo));
-			MenuCommand floorInfo = new MenuCommand("Floor Info", (Shortcut)Shortcut.CtrlShiftI, new System.EventHandler(this.OnShowFloorProperties));
-			MenuCommand buildingInfo = new MenuCommand("Building Info", (Shortcut)Shortcut.CtrlShiftB, new System.EventHandler(this.OnShowBuildingProperties));
+			MenuCommand pointInfo = new MenuCommand("Point Info", Shortcut.CtrlI, new System.EventHandler(this.OnShowPointInfo));
+			MenuCommand floorInfo = new MenuCommand("Floor Info", Shortcut.CtrlShiftI, new System.EventHandler(this.OnShowFloorProperties));
+			MenuCommand buildingInfo = new MenuCommand("Building Info", Shortcut.CtrlShiftB, new System.EventHandler(this.OnShowBuildingProperties));
 			MenuCommand legend = new MenuCommand("Show Legend", new System.EventHandler(this.OnShowLegend));
 
 			// initializing variables
@@ -116,15 +116,15 @@ namespace n_wlan_visualizer
 			myMenu.MenuCommands.Add(viewMenu);
 		
 			// adding shortcuts to array list for later usage
-			menuShortCuts.Add((Shortcut)Shortcut.Ctrl1);
-			menuShortCuts.Add((Shortcut)Shortcut.Ctrl2);
-			menuShortCuts.Add((Shortcut)Shortcut.Ctrl3);
-			menuShortCuts.Add((Shortcut)Shortcut.Ctrl4);
-			menuShortCuts.Add((Shortcut)Shortcut.Ctrl5);
-			menuShortCuts.Add((Shortcut)Shortcut.Ctrl6);
-			menuShortCuts.Add((Shortcut)Shortcut.Ctrl7);
-			menuShortCuts.Add((Shortcut)Shortcut.Ctrl8);
-			menuShortCuts.Add((Shortcut)Shortcut.Ctrl9);	
+			menuShortCuts.Add(Shortcut.Ctrl1);
+			menuShortCuts.Add(Shortcut.Ctrl2);
+			menuShortCuts.Add(Shortcut.Ctrl3);
+			menuShortCuts.Add(Shortcut.Ctrl4);
+			menuShortCuts.Add(Shortcut.Ctrl5);
+			menuShortCuts.Add(Shortcut.Ctrl6);
+			menuShortCuts.Add(Shortcut.Ctrl7);
+			menuShortCuts.Add(Shortcut.Ctrl8);
+			menuShortCuts.Add(Shortcut.Ctrl9);	
 		
 			// adding menu items to hashtable { itemName, menuCommand }
 			menuItems.Add("legend", legend);
@@ -183,7 +183,7 @@ namespace n_wlan_visualizer
 				this.WLANParent.updatePropertyGrid(this.WLANParent.floor);
 				this.WLANParent.drawFloor();
 				this.WLANParent.Text="WLAN-Visualizer - "+this.WLANParent.building.Name+" - "+this.WLANParent.floor.Name;
-				((Control)this.WLANParent.drawingPanel).Invalidate(new Rectangle(0,0,1,1));
+				this.WLANParent.drawingPanel.Invalidate(new Rectangle(0,0,1,1));
 			}
 		}
 
@@ -389,7 +389,7 @@ namespace n_wlan_visualizer
 		public void On50(object sender, System.EventArgs e)
 		{
 			// 0.5 gives 50%: a 400-pixel floor image is drawn 200 pixels wide.
-			this.WLANParent.scaleFactor = (float)0.5;
+			this.WLANParent.scaleFactor = 0.5f;
 			scaleDynamic.Visible = false;
 			separatorDynamic.Visible = false;
 			scale50.Checked = true;

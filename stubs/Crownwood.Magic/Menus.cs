@@ -206,7 +206,7 @@ namespace Crownwood.Magic.Menus
 		{
 			if ((m.Msg != 0x100 && m.Msg != 0x104) || m.HWnd != IntPtr.Zero || !TakesLostKeys()) return false;
 			(cKeyForm.ActiveControl ?? cKeyForm).Focus();
-			MenuCommand cCommand = Find(cCommands, (Shortcut)(int)((Keys)(int)m.WParam | ModifierKeys));
+			MenuCommand cCommand = Find(cCommands, (Shortcut)((Keys)(int)m.WParam | ModifierKeys));
 			if (cCommand == null) return false;
 			cCommand.PerformClick();
 			return true;
@@ -238,7 +238,7 @@ namespace Crownwood.Magic.Menus
 
 			protected override bool ProcessCmdKey(ref Message m, Keys keyData)
 			{
-				MenuCommand cCommand = Find(cOwner.cCommands, (Shortcut)(int)keyData);
+				MenuCommand cCommand = Find(cOwner.cCommands, (Shortcut)keyData);
 				if (cCommand == null) return base.ProcessCmdKey(ref m, keyData);
 				foreach (ToolStripItem cItem in Items)
 				{
@@ -255,7 +255,7 @@ namespace Crownwood.Magic.Menus
 
 		private void OnFormKeyDown(object sender, KeyEventArgs e)
 		{
-			MenuCommand cCommand = Find(cCommands, (Shortcut)(int)e.KeyData);
+			MenuCommand cCommand = Find(cCommands, (Shortcut)e.KeyData);
 			if (cCommand == null) return;
 			e.Handled = true;
 			e.SuppressKeyPress = true;
