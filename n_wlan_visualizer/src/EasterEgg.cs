@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Linq;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Threading;
@@ -151,18 +150,18 @@ namespace n_wlan_visualizer
 					int mx = PointToScreen(pictureBox1.Location).X;
 					int my = PointToScreen(pictureBox1.Location).Y;
 
-					double df, dw;
-					// df and dw are the pointer's distance beyond a margin inside the picture, 20
+					double dx, dy;
+					// dx and dy are the pointer's distance beyond a margin inside the picture, 20
 					// pixels across and 10 down; inside the margins both are 0.
-					if (Mx < mx + 20) df = (mx + 20) - Mx;
-					else if (Mx > mx + pictureBox1.Width - 20) df = Mx - mx - pictureBox1.Width + 20;
-					else df = 0;
-					if (My < my + 10) dw = my - My + 10;
-					else if (My > my + pictureBox1.Height - 10) dw = My - my - pictureBox1.Height + 10;
-					else dw = 0;
+					if (Mx < mx + 20) dx = (mx + 20) - Mx;
+					else if (Mx > mx + pictureBox1.Width - 20) dx = Mx - mx - pictureBox1.Width + 20;
+					else dx = 0;
+					if (My < my + 10) dy = my - My + 10;
+					else if (My > my + pictureBox1.Height - 10) dy = My - my - pictureBox1.Height + 10;
+					else dy = 0;
 					// Distance over 300 gives opacity and speed: 150 pixels away gives R 0.5 and speed
 					// 0.8/0.5 = 1.6; near the picture R is floored at 0.1 for speed 8.
-					R = Math.Sqrt(df * df + dw * dw) / 300;
+					R = Math.Sqrt(dx * dx + dy * dy) / 300;
 					Vx = Math.Sign(Vx) * Math.Max(0.3, 0.8 / Math.Max(0.1, R));
 					Vy = Math.Sign(Vy) * Math.Max(0.3, 0.8 / Math.Max(0.1, R));
 					// Past 40% of the word, with 6 letters more than 2.4 typed, random jitter grows:

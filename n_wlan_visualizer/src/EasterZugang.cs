@@ -3,7 +3,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Threading;
-using System.Security.Cryptography;
 
 namespace n_wlan_visualizer
 {
@@ -153,9 +152,9 @@ namespace n_wlan_visualizer
 			Application.DoEvents();
 			// Opened modally after this form has closed, so the click handler returns only when
 			// the bouncing window is closed.
-			EasterEgg fe = new EasterEgg();
-			fe.ShowDialog();
-			fe.Dispose();
+			EasterEgg egg = new EasterEgg();
+			egg.ShowDialog();
+			egg.Dispose();
 		}
     }
 }

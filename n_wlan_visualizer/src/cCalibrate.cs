@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using n_wlan_visualizer;
 using n_wvis_core;
 
 namespace n_wlan_visualizer

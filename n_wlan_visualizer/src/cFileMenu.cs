@@ -202,7 +202,7 @@ namespace n_wlan_visualizer
 		}
 		
 		
-		#region  Interop for future version (exporting, ...)
+		#region  Export
 
 		private void OnExport(object sender, System.EventArgs e)
 		{
