@@ -230,7 +230,7 @@ namespace tests
 			menu("&Building", "Change Groundplan...").PerformClick();
 			Form cDialog = null;
 			foreach (Form f in Application.OpenForms) { if (f is cChangeGroundplan) cDialog = f; }
-			cDialog.GetType().GetField("sDir", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(cDialog, Path.Combine(sDir, "plan2.png"));
+			cDialog.GetType().GetField("sFilePath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(cDialog, Path.Combine(sDir, "plan2.png"));
 			call(cDialog, "okButton_Click", cDialog, EventArgs.Empty);
 			Assert.Equal(new Size(150, 90), w.drawingPanel.Size);
 		}

@@ -482,7 +482,7 @@ namespace n_wlan_visualizer
 			}
 		}
 
-		public string getFloorFileDirectory()
+		public string getFloorFilePath()
 		{
 			return s_floorFilePath;
 		}

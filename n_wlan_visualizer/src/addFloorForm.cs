@@ -206,7 +206,7 @@ namespace n_wlan_visualizer
 		private void selectButton_Click(object sender, System.EventArgs e)
 		{
 			WLANParent.showAddFloorFileDialog();
-			groundplanBox.Text = WLANParent.getFloorFileDirectory();
+			groundplanBox.Text = WLANParent.getFloorFilePath();
 		}
 
 		private void cancelButton_Click(object sender, System.EventArgs e)

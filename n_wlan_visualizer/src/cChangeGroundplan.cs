@@ -16,10 +16,9 @@ namespace n_wlan_visualizer
 		private System.Windows.Forms.Button cancelButton;
 		private System.Windows.Forms.Label label2;
 		/// <summary>
-		/// sDir holds the full path of the chosen file, not a directory. It stays at its initial
-		/// value until Select is used.
+		/// The full path of the chosen file. It stays at its initial value until Select is used.
 		/// </summary>
-		private string sDir = "";
+		private string sFilePath = "";
 		private System.Windows.Forms.Button selectButton;
 		private System.Windows.Forms.GroupBox groupBox1;
 		private WLANVisualizer WLANParent;
@@ -164,17 +163,17 @@ namespace n_wlan_visualizer
 		private void selectButton_Click(object sender, System.EventArgs e)
 		{
 			WLANParent.showAddFloorFileDialog();
-			sDir = WLANParent.getFloorFileDirectory();
+			sFilePath = WLANParent.getFloorFilePath();
 			// Long paths are shortened to the first 7 characters, "..." and the last 22. A
 			// 60-character path therefore shows as 32 characters, which fits label2.
-			if(WLANParent.getFloorFileDirectory().Length > 45) 
+			if(sFilePath.Length > 45) 
 			{
-				label2.Text = WLANParent.getFloorFileDirectory().Substring(0, 7)+
-					"..." + sDir.Substring(sDir.Length-22, 22);
+				label2.Text = sFilePath.Substring(0, 7)+
+					"..." + sFilePath.Substring(sFilePath.Length-22, 22);
 			} 
 			else 
 			{
-				label2.Text = WLANParent.getFloorFileDirectory();
+				label2.Text = sFilePath;
 			}
 		}
 
@@ -183,25 +182,19 @@ namespace n_wlan_visualizer
 		/// </summary>
 		private void okButton_Click(object sender, System.EventArgs e)
 		{
-			// The loop body runs at most once: it either returns or sets bExit and closes. Only
-			// the selected file's name is kept. Its path is rebuilt under sBuildingImageDirectory,
-			// so the image must be present there.
-			bool bExit = false;
-			while(!bExit) 
+			// Only the selected file's name is kept. Its path is rebuilt under
+			// sBuildingImageDirectory, so the image must be present there.
+			// does the selected file exist?
+			if(!(File.Exists(sFilePath))) 
 			{
-				// does the selected file exist?
-				if(!(File.Exists(sDir))) 
-				{
-					MessageBox.Show("You have no file selected");
-					return;
-				}
-				// point the floor to the selected image in the building image directory
-				WLANParent.floor.FloorViewer.FileName =  WLANParent.sBuildingImageDirectory + @"\" + Path.GetFileName(sDir);
-				// set the modify flag
-				WLANParent.fileModified = true;
-				bExit= true;
-				Close();
+				MessageBox.Show("You have no file selected");
+				return;
 			}
+			// point the floor to the selected image in the building image directory
+			WLANParent.floor.FloorViewer.FileName =  WLANParent.sBuildingImageDirectory + @"\" + Path.GetFileName(sFilePath);
+			// set the modify flag
+			WLANParent.fileModified = true;
+			Close();
 		}
 	}
 }

@@ -28,7 +28,7 @@ namespace n_wlan_visualizer
 			// added to the Edit menu. Enabling them through getMenuItems does not make them
 			// visible.
 			MenuCommand editUndo			= new MenuCommand("Undo", Shortcut.CtrlZ);
-			MenuCommand n2					= new MenuCommand("-");
+			MenuCommand editSeparator		= new MenuCommand("-");
 			MenuCommand editCut				= new MenuCommand("Cut", Shortcut.CtrlX, new EventHandler(this.OnCut));
 			MenuCommand editCopy			= new MenuCommand("Copy", Shortcut.CtrlC, new EventHandler(this.OnCopy));
 			MenuCommand editPaste			= new MenuCommand("Paste", Shortcut.CtrlV, new EventHandler(this.OnPaste));
@@ -42,7 +42,7 @@ namespace n_wlan_visualizer
 
 			// Add the commands to the menu
           	editMenuItem.MenuCommands.Add(editSearch);
-			editMenuItem.MenuCommands.Add(n2);
+			editMenuItem.MenuCommands.Add(editSeparator);
 			editMenuItem.MenuCommands.Add(editPrefs);
 			
 			// Fix the state of the menu items

@@ -67,9 +67,9 @@ namespace n_wlan_visualizer
 
 		private void OnAbout(object sender, System.EventArgs e)
 		{
-			About SplashDialog = new About();
+			About aboutDialog = new About();
 			// The About dialog is modal, so the menu waits until it is closed.
-			SplashDialog.ShowDialog();
+			aboutDialog.ShowDialog();
 		}
 	}
 }

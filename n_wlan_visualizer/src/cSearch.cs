@@ -177,14 +177,14 @@ namespace n_wlan_visualizer
 				{
 					// The input is lowered once. Each note is lowered as it is compared, so case
 					// is ignored on both sides.
-					string resultString = cSearchInputbox.Text.ToLower();
+					string searchString = cSearchInputbox.Text.ToLower();
 	
 					// the whole note has to match if "whole word" is checked
 					if(wholeWord.Checked)
 					{
 						foreach ( c_measurement myPoint in WLANParent.floor.MeasurementList )
 						{
-							if(myPoint.Note.ToLower().Equals(resultString))
+							if(myPoint.Note.ToLower().Equals(searchString))
 							{
 								resultPoint = myPoint;
 								WLANParent.point = myPoint;
@@ -198,7 +198,7 @@ namespace n_wlan_visualizer
 					{
 						foreach ( c_measurement myPoint in WLANParent.floor.MeasurementList )
 						{
-							if(myPoint.Note.ToLower().IndexOf(resultString) >= 0)
+							if(myPoint.Note.ToLower().IndexOf(searchString) >= 0)
 							{
 								resultPoint = myPoint;
 								WLANParent.point = myPoint;

@@ -56,7 +56,7 @@ namespace n_wlan_visualizer
             // Tokens are tested in this array order and each one found is replaced in place. A
             // value inserted by an earlier token is scanned again for every later token, so floor
             // or building names containing a token string such as "$TITLE" get expanded too.
-            string[] dHTML = {"$FLOORIMAGE","$CONTENT","$BUILDINGNAME","$FLOORMENU","$HEADTITLE",
+            string[] sTokens = {"$FLOORIMAGE","$CONTENT","$BUILDINGNAME","$FLOORMENU","$HEADTITLE",
                              "$COUNT","$AHREF","$FLOORNAME","$YEAR","$TITLE"};
 
             string sLine = "";
@@ -64,7 +64,7 @@ namespace n_wlan_visualizer
             {
                 if (sLine != null)
                 {
-                    foreach (string sWord in dHTML)
+                    foreach (string sWord in sTokens)
                     {
                         if (search(sLine, sWord))
                         {
@@ -162,11 +162,11 @@ namespace n_wlan_visualizer
                                             {
                                                 if (sLineFloor != null)
                                                 {
-                                                    // On the index page every token in dHTML is tried
+                                                    // On the index page every token in sTokens is tried
                                                     // against the menu snippet. That includes
                                                     // $FLOORIMAGE and $TITLE, which the floor pages
                                                     // leave untouched in their menus.
-                                                    foreach (string sWordFloor in dHTML)
+                                                    foreach (string sWordFloor in sTokens)
                                                     {
                                                         if (search(sLineFloor, sWordFloor))
                                                         {
@@ -251,7 +251,7 @@ namespace n_wlan_visualizer
 
                 // Same tokens as in createMainFile, in a different order. Order matters only when
                 // one replacement inserts text that contains a later token.
-                string[] dHTML = {"$FLOORIMAGE","$TITLE","$BUILDINGNAME","$FLOORMENU","$YEAR",
+                string[] sTokens = {"$FLOORIMAGE","$TITLE","$BUILDINGNAME","$FLOORMENU","$YEAR",
                                   "$HEADTITLE","$COUNT","$AHREF","$FLOORNAME","$CONTENT"};
 
                 string sLine = "";
@@ -259,7 +259,7 @@ namespace n_wlan_visualizer
                 {
                     if (sLine != null)
                     {
-                        foreach (string sWord in dHTML)
+                        foreach (string sWord in sTokens)
                         {
                             if (search(sLine, sWord))
                             {
@@ -351,7 +351,7 @@ namespace n_wlan_visualizer
                                                         // In floor pages only $COUNT, $AHREF and $FLOORNAME
                                                         // are substituted in the menu snippet. Any other
                                                         // token in it is copied literally.
-                                                        foreach (string sWordFloor in dHTML)
+                                                        foreach (string sWordFloor in sTokens)
                                                         {
                                                             if (search(sLineFloor, sWordFloor))
                                                             {
